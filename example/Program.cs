@@ -22,7 +22,6 @@ Console.WriteLine(errorCode != 0 ? "getStandTemplateDesc failed, error code " + 
                                  : "description: " + desc);
 
 int index = 0;
-errorCode = 0;
 byte[] tmp = BioTemplateFmtUtil.fromStandTemplate(standTmp, ref index, ref errorCode);
 Console.WriteLine(tmp == null ? "fromStandTemplate failed, error code " + errorCode
                               : "template (Base64): " + Convert.ToBase64String(tmp) + ", index now " + index);
